@@ -239,5 +239,185 @@ namespace DazzleUI2.Demo.Properties {
                 this["keywords"] = value;
             }
         }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://www.vendorsite.example/s2t")]
+        public string licenceUrl {
+            get {
+                return ((string)(this["licenceUrl"]));
+            }
+            set {
+                this["licenceUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.vendorsite.example")]
+        public string apiUrl {
+            get {
+                return ((string)(this["apiUrl"]));
+            }
+            set {
+                this["apiUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://s2t-log.cn-shanghai.log.aliyuncs.com")]
+        public string logUrl {
+            get {
+                return ((string)(this["logUrl"]));
+            }
+            set {
+                this["logUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://files.vendorsite.example/%E8%BD%AF%E4%BB%B6/")]
+        public string downloadUrl {
+            get {
+                return ((string)(this["downloadUrl"]));
+            }
+            set {
+                this["downloadUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://raasr.xfyun.cn/api")]
+        public string lfasrUrl {
+            get {
+                return ((string)(this["lfasrUrl"]));
+            }
+            set {
+                this["lfasrUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://oss-cn-shanghai.aliyuncs.com")]
+        public string ossEndpoint {
+            get {
+                return ((string)(this["ossEndpoint"]));
+            }
+            set {
+                this["ossEndpoint"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("s2t-audio")]
+        public string ossBucket {
+            get {
+                return ((string)(this["ossBucket"]));
+            }
+            set {
+                this["ossBucket"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("s2t-access-key-id")]
+        public string accessKeyId {
+            get {
+                return ((string)(this["accessKeyId"]));
+            }
+            set {
+                this["accessKeyId"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("s2t-access-key-secret")]
+        public string accessKeySecret {
+            get {
+                return ((string)(this["accessKeySecret"]));
+            }
+            set {
+                this["accessKeySecret"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://filetrans.cn-shanghai.aliyuncs.com")]
+        public string filetransUrl {
+            get {
+                return ((string)(this["filetransUrl"]));
+            }
+            set {
+                this["filetransUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://webapi.xfyun.cn/v1/service/v1/ocr/general")]
+        public string ocrGeneralUrl {
+            get {
+                return ((string)(this["ocrGeneralUrl"]));
+            }
+            set {
+                this["ocrGeneralUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://webapi.xfyun.cn/v1/service/v1/ocr/handwriting")]
+        public string ocrHandwritingUrl {
+            get {
+                return ((string)(this["ocrHandwritingUrl"]));
+            }
+            set {
+                this["ocrHandwritingUrl"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("123")]
+        public string ocr_appid {
+            get {
+                return ((string)(this["ocr_appid"]));
+            }
+            set {
+                this["ocr_appid"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("123456")]
+        public string ocr_api_key {
+            get {
+                return ((string)(this["ocr_api_key"]));
+            }
+            set {
+                this["ocr_api_key"] = value;
+            }
+        }
+
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("wss://rtasr.xfyun.cn/v1/ws")]
+        public string rtasrUrl {
+            get {
+                return ((string)(this["rtasrUrl"]));
+            }
+            set {
+                this["rtasrUrl"] = value;
+            }
+        }
     }
 }

@@ -1,0 +1,12 @@
+using System.Net;
+
+namespace StandInServer
+{
+    static class LfasrService
+    {
+        public static Task Handle(HttpListenerContext ctx)
+        {
+            return Http.Reply(ctx, 501, "not implemented");
+        }
+    }
+}

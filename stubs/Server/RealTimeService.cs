@@ -1,0 +1,12 @@
+using System.Net;
+
+namespace StandInServer
+{
+    static class RealTimeService
+    {
+        public static Task Handle(HttpListenerContext ctx)
+        {
+            return Http.Reply(ctx, 501, "not implemented");
+        }
+    }
+}
