@@ -1,12 +1,16 @@
-using System;
+using DazzleUI2.Demo.Properties;
 
 namespace DazzleUI2.Demo.ifly.ocr
 {
     public static class OcrHandwritingRequest
     {
+        /// <summary>
+        /// Sends the image to the handwriting service (Chinese and English) and returns its JSON
+        /// reply.
+        /// </summary>
         public static string Request(string imagePath)
         {
-            throw new NotImplementedException();
+            return IFlyOcrUtil.post(Settings.Default.ocrHandwritingUrl, imagePath);
         }
     }
 }
