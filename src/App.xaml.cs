@@ -35,6 +35,8 @@ namespace DazzleUI2.Demo
                 Current.Shutdown();
                 System.Environment.Exit(0);
             }
+            // Every conversion, piece and EditWindow's autosave writes into temp\.
+            System.IO.Directory.CreateDirectory("temp");
             base.OnStartup(e);
         }
     }

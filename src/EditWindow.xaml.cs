@@ -324,8 +324,7 @@ namespace DazzleUI2.Demo
         }
 
         /// <summary>
-        /// Overwrites temp\&lt;name&gt;.xaml in full on every call. File.Create throws when the
-        /// temp folder is missing, and neither the timer nor Window_Closed catches it.
+        /// Overwrites temp\&lt;name&gt;.xaml in full on every call.
         /// </summary>
         private void save2File()
         {

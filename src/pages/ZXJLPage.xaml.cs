@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace DazzleUI2.Demo.pages
@@ -10,6 +11,14 @@ namespace DazzleUI2.Demo.pages
         public ZXJLPage()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Reads the records again each time the tab or the history window shows the page.
+        /// </summary>
+        private void Page_Loaded(object sender, RoutedEventArgs e)
+        {
+            dataGrid.ItemsSource = UIShell.WpfShellPlugin.OperateSaveFile.readLog();
         }
     }
 }
