@@ -74,7 +74,7 @@ namespace DazzleUI2.Demo
         {
             string btype = identifier("Win32_VideoController", "DriverVersion")
                 + identifier("Win32_VideoController", "Name");
-            return null;
+            return btype;
         }
         /// <summary>
         /// Returns the property of the first instance whose value converts. A null value throws in

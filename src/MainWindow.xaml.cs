@@ -66,7 +66,7 @@ namespace DazzleUI2.Demo
         private void DownLoadFFmpeg()
         {
             string path =System.Environment.CurrentDirectory;
-            string url = "https://files.vendorsite.example/%E8%BD%AF%E4%BB%B6/bin.zip";
+            string url = Settings.Default.downloadUrl + "bin.zip";
             deleteBinDir();
             string zipPath = path + "/bin/bin.zip";
             if (OperateHttpWeb.HttpDownload(url, zipPath))
