@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Net.Http;
+using System.Net;
 using System.Reflection;
 using System.Runtime.Serialization;
 using DazzleUI2.Demo.log;
@@ -50,9 +50,9 @@ namespace DazzleUI2.Demo.Tests
         {
             string marker = Guid.NewGuid().ToString("N");
             AlibabaLog.PutData(AlibabaLog.Zxzx, "{\"taskid\":\"" + marker + "\"}", "s2t");
-            using (var client = new HttpClient())
+            using (var client = new WebClient())
             {
-                string entries = client.GetStringAsync(_server.BaseUrl + "/log/logs").Result;
+                string entries = client.DownloadString(_server.BaseUrl + "/log/logs");
                 Assert.Contains(marker, entries);
                 Assert.Contains("__topic__=zxzx", entries);
             }
