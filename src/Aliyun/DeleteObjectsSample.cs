@@ -1,4 +1,4 @@
-using System;
+using System.Net.Http;
 
 namespace Aliyun.OSS.Samples
 {
@@ -6,7 +6,7 @@ namespace Aliyun.OSS.Samples
     {
         public static void DeleteObject(string key)
         {
-            throw new NotImplementedException();
+            PutObjectSample.SendOss(HttpMethod.Delete, key, null);
         }
     }
 }

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using Aliyun.OSS.Samples;
+using DazzleUI2.Demo.util;
+using Xunit;
+
+namespace DazzleUI2.Demo.Tests
+{
+    [Collection("Server")]
+    public class AliTests
+    {
+        public AliTests(StandInServer server)
+        {
+        }
+
+        [Fact]
+        public void UploadedPieceIsTranscribedByBothModelsThenDeleted()
+        {
+            string dir = Media.NewFolder();
+            string piece = Media.Speech(dir, "Hello world. This is a test of the recording service.");
+            TimeSpan len = TimeSpan.FromSeconds(4);
+            string key = PutObjectSample.PutObjectWithHeader(piece);
+            Uri signed = PutObjectSample.PresignedUri(key);
+            Assert.Equal(File.ReadAllBytes(piece), new WebClient().DownloadData(signed));
+
+            // Both tasks are sent before either result is asked for, as the page does.
+            string multi = PutObjectSample.sendFile("nls-service-multi-domain", signed.AbsoluteUri);
+            string general = PutObjectSample.sendFileDorbeMex("通用英文识别模型", signed.AbsoluteUri, (int)len.TotalSeconds);
+            foreach (List<DataResult> sentences in new[] { PutObjectSample.getResult(multi), PutObjectSample.getResultDorbeMex(general) })
+            {
+                Assert.NotEmpty(sentences);
+                Assert.All(sentences, s => Assert.True(0 <= s.Bg && s.Bg <= s.Ed && s.Ed <= len.TotalMilliseconds && s.Onebest != ""));
+            }
+
+            DeleteObjectsSample.DeleteObject(key);
+            var gone = Assert.Throws<WebException>(() => new WebClient().DownloadData(signed));
+            Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)gone.Response).StatusCode);
+        }
+
+        [Fact]
+        public void ObjectIsRefusedUnsignedOrExpired()
+        {
+            string dir = Media.NewFolder();
+            string key = PutObjectSample.PutObjectWithHeader(Media.Tone(Path.Combine(dir, "tone.wav"), 16000, 1, 0.5));
+            string signed = PutObjectSample.PresignedUri(key).AbsoluteUri;
+            string expired = System.Text.RegularExpressions.Regex.Replace(signed, "Expires=\\d+", "Expires=1000000000");
+            foreach (string url in new[] { signed.Substring(0, signed.IndexOf('?')), expired })
+            {
+                var refused = Assert.Throws<WebException>(() => new WebClient().DownloadData(url));
+                Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)refused.Response).StatusCode);
+            }
+            DeleteObjectsSample.DeleteObject(key);
+        }
+    }
+}
