@@ -53,7 +53,7 @@ namespace DazzleUI2.Demo.Tests
 
         private static void WaitForPort(int port)
         {
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < 600; i++)
             {
                 try
                 {
