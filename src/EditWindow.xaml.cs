@@ -134,7 +134,7 @@ namespace DazzleUI2.Demo
 
             List<DataResult> li = new List<DataResult>();
 
-            StreamReader sr = new StreamReader(new FileStream(path, FileMode.Open));
+            using StreamReader sr = new StreamReader(new FileStream(path, FileMode.Open));
             string l = sr.ReadLine();
             while (l != null)
             {
@@ -564,7 +564,7 @@ namespace DazzleUI2.Demo
 
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            MessageBox.Show("Alt+Up：播放、暂停\n\rAlt+V：拷贝当前句到右侧\n\rAlt+Down：重听当前句\n\rAlt+PageUp：上一句\n\rAlt+PageDown：下一句\n\rAlt+Add：快进\n\rAlt+Subtract：将当前文本拷贝到右侧\n\rAlt+T：插入时间\n\rAlt+A：插入说话人A\n\rAlt+B：插入说话人B\n\rAlt+S：保存\n\rAlt+E：导出", "快捷键使用说明");
+            MessageBox.Show("Alt+Up：播放、暂停\n\rAlt+V：拷贝当前句到右侧\n\rAlt+Down：重听当前句\n\rAlt+PageUp：上一句\n\rAlt+PageDown：下一句\n\rAlt+Add：快进\n\rAlt+Subtract：减速\n\rAlt+T：插入时间\n\rAlt+A：插入说话人A\n\rAlt+B：插入说话人B\n\rAlt+S：保存\n\rAlt+E：导出", "快捷键使用说明");
         }
 
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)

@@ -12,7 +12,10 @@ namespace DazzleUI2.Demo.pages
         public DataResultUserControl(EditWindow editWindow, StackPanel stackPanel, DataResult dr, int index)
         {
             InitializeComponent();
-            throw new NotImplementedException();
+            this.textBlock.Text = dr.Onebest;
+            // Clicking the line plays it; the arrow copies it to the editor on the right.
+            this.border.MouseLeftButtonUp += (s, e) => editWindow.play(dr);
+            this.export2RBtn.Click += (s, e) => editWindow.export2R(dr);
         }
     }
 }
