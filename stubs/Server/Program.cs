@@ -15,7 +15,7 @@ var routes = new List<(string Prefix, Func<HttpListenerContext, Task> Handle)>
     ("/oss/", OssService.Handle),
     ("/filetrans/", FileTransService.Handle),
     ("/ocr/", OcrService.Handle),
-    ("/rtasr/", RealTimeService.Handle),
+    ("/rtasr", RealTimeService.Handle),
 };
 
 var listener = new HttpListener();
