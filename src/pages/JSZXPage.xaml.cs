@@ -3,8 +3,8 @@
  * VoiceFileInfo entries, adds up their durations and asks the server whether enough paid time
  * remains. Starting a run copies the option checkboxes into one S2TParam and starts a 100 ms UI
  * timer for the progress bar. It then runs a background delegate that converts unsupported
- * formats, submits each file and polls every 15 seconds until every file reports done. The worker
- * and the UI share _li and _status, and the worker reaches controls only through
+ * formats, submits each file and polls every 15 seconds until no file is still in progress. The
+ * worker and the UI share _li and _status, and the worker reaches controls only through
  * Dispatcher.BeginInvoke, mostly via ChangeUI.
  */
 using System;
@@ -283,7 +283,8 @@ namespace DazzleUI2.Demo.pages
         private void GetResult()
         {
             // Each pass waits 15 seconds and then asks for results of the files still marked
-            // "转写中...". The loop ends only when every file in _li is marked "转写完成".
+            // "转写中...". The loop ends when no file in _li is still marked "转写中...", so files
+            // that failed to send or to transcribe end it too.
             while (_status == S2TStatus.S2Ting)
             {
                 Thread.Sleep(15 * 1000);
@@ -297,7 +298,7 @@ namespace DazzleUI2.Demo.pages
                         string result = Demo.ifly.LfasrSDKUtil.GetS2TResult(vfi, true);
                         ForResult(vfi, result);
                     }
-                    if (!"转写完成".Equals(vfi.Status))
+                    if ("转写中...".Equals(vfi.Status))
                     {
                         end = false;
                     }
