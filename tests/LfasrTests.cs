@@ -7,6 +7,7 @@ using DazzleUI2.Demo.ifly.dto;
 using DazzleUI2.Demo.Properties;
 using DazzleUI2.Demo.util;
 using Newtonsoft.Json.Linq;
+using UIShell.WpfShellPlugin;
 using Xunit;
 
 namespace DazzleUI2.Demo.Tests
@@ -18,7 +19,7 @@ namespace DazzleUI2.Demo.Tests
         {
         }
 
-        private static VoiceFileInfo File(string path)
+        private static VoiceFileInfo Voice(string path)
         {
             return new VoiceFileInfo { Path = path, tempPath = path, Len = TimeSpan.FromSeconds(10) };
         }
@@ -42,7 +43,7 @@ namespace DazzleUI2.Demo.Tests
         }
 
         [Fact]
-        public void SpokenWavComesBackAsSegmentsInsideTheAudio()
+        public void SpokenWavComesBackAsSegmentsInsideTheAudioAndIsSaved()
         {
             string wav = Media.Speech(Media.NewFolder(), "the weather is nice today");
             int audioMs;
@@ -50,8 +51,9 @@ namespace DazzleUI2.Demo.Tests
             {
                 audioMs = (int)reader.TotalTime.TotalMilliseconds;
             }
-            VoiceFileInfo vfi = File(wav);
-            JArray segments = JArray.Parse(Transcribe(vfi, null));
+            VoiceFileInfo vfi = Voice(wav);
+            string data = Transcribe(vfi, null);
+            JArray segments = JArray.Parse(data);
 
             Assert.NotEmpty(segments);
             foreach (JToken seg in segments)
@@ -62,12 +64,16 @@ namespace DazzleUI2.Demo.Tests
                 Assert.Null(seg["wordsResultList"]);
             }
             Assert.NotEmpty(string.Join("", segments.Select(s => (string)s["onebest"])).Trim());
+
+            OperateSaveFile.saveResult(data, vfi, Settings.Default.isRegistered);
+            Assert.Contains((string)segments[0]["onebest"], File.ReadAllText(wav + "-文稿-转写结果.doc"));
+            Assert.Contains(" --> ", File.ReadAllText(wav + "-字幕.srt"));
         }
 
         [Fact]
         public void DroppingModalWordsAsksForWordsAndSeparationNumbersSpeakers()
         {
-            VoiceFileInfo vfi = File(Media.Speech(Media.NewFolder(), "the weather is nice today"));
+            VoiceFileInfo vfi = Voice(Media.Speech(Media.NewFolder(), "the weather is nice today"));
             S2TParam param = new S2TParam { RetentiveModalWords = false, DistinguishSpeaker = true, Keywords = "weather" };
             JToken seg = JArray.Parse(Transcribe(vfi, param)).First;
 
@@ -84,24 +90,24 @@ namespace DazzleUI2.Demo.Tests
         public void AudioThatCannotBeDecodedAnswersFail()
         {
             string path = Path.Combine(Media.NewFolder(), "broken.wav");
-            System.IO.File.WriteAllText(path, "this is not audio");
+            File.WriteAllText(path, "this is not audio");
 
-            Assert.StartsWith("fail", Transcribe(File(path), null));
+            Assert.StartsWith("fail", Transcribe(Voice(path), null));
         }
 
         [Fact]
         public void PhoneTypeSignsWithThePhoneAccount()
         {
             string wav = Path.Combine(Media.NewFolder(), "any.wav");
-            System.IO.File.WriteAllBytes(wav, new byte[100]);
+            File.WriteAllBytes(wav, new byte[100]);
             string key = Settings.Default.secret_key_standard;
             try
             {
                 Settings.Default.secret_key_standard = "wrong";
                 Settings.Default.jszx_type = "phone";
-                Assert.True(LfasrSDKUtil.SendS2T(File(wav), null));
+                Assert.True(LfasrSDKUtil.SendS2T(Voice(wav), null));
                 Settings.Default.jszx_type = "standard";
-                Assert.False(LfasrSDKUtil.SendS2T(File(wav), null));
+                Assert.False(LfasrSDKUtil.SendS2T(Voice(wav), null));
             }
             finally
             {
