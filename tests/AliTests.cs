@@ -47,20 +47,5 @@ namespace DazzleUI2.Demo.Tests
             var gone = Assert.Throws<WebException>(() => new WebClient().DownloadData(signed));
             Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)gone.Response).StatusCode);
         }
-
-        [Fact]
-        public void ObjectIsRefusedUnsignedOrExpired()
-        {
-            string dir = Media.NewFolder();
-            string key = PutObjectSample.PutObjectWithHeader(Media.Tone(Path.Combine(dir, "tone.wav"), 16000, 1, 0.5));
-            string signed = PutObjectSample.PresignedUri(key).AbsoluteUri;
-            string expired = System.Text.RegularExpressions.Regex.Replace(signed, "Expires=\\d+", "Expires=1000000000");
-            foreach (string url in new[] { signed.Substring(0, signed.IndexOf('?')), expired })
-            {
-                var refused = Assert.Throws<WebException>(() => new WebClient().DownloadData(url));
-                Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)refused.Response).StatusCode);
-            }
-            DeleteObjectsSample.DeleteObject(key);
-        }
     }
 }

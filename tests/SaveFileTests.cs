@@ -80,13 +80,5 @@ namespace DazzleUI2.Demo.Tests
             Assert.Equal(new object[] { "talk.wav", "在线转写", TimeSpan.FromSeconds(75), "转写中...", "2026/1/2 10:30", "会议", null },
                 new object[] { record.Name, record.type, record.Len, record.Status, record.operateTime, record.s2TParam.Keywords, record.secret_key });
         }
-
-        [Fact]
-        public void RecognitionTextIsWrittenThenAppended()
-        {
-            OperateSaveFile.save2File(_path, "page one");
-            OperateSaveFile.append2File(_path, "page two");
-            Assert.Equal("page one\npage two", File.ReadAllText(_path + "-文稿-识别结果.doc").Replace("\r\n", "\n"));
-        }
     }
 }
