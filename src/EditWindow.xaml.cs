@@ -25,8 +25,8 @@ namespace DazzleUI2.Demo
         private VoiceFileInfo vfi;
         /// <summary>
         /// Holds one entry per SRT block, in file order. _curIndex, FlagContent and the shortcuts
-        /// use one index for both this list and the DataResultUserControl children, which line up
-        /// only when ShowContent skipped no entry.
+        /// index this list; FlagContent finds the DataResultUserControl that carries the same
+        /// index, since ShowContent makes no control for an entry with empty text.
         /// </summary>
         private List<DataResult> _li;
         private TimeSpan _ts = new TimeSpan(0, 0, 0);
@@ -54,7 +54,7 @@ namespace DazzleUI2.Demo
             {
                 // InitContent runs first so _li and the line controls exist before the wave
                 // control starts raising TimeChanged. If InitContent throws, InitWaveFormat is
-                // skipped and only the message box is shown.
+                // skipped and the message box is shown; the editor is still loaded.
                 InitContent();
                 InitWaveFormat();
             }
@@ -66,11 +66,18 @@ namespace DazzleUI2.Demo
         private void InitContent()
         {
             // _li stays null when the subtitle file is missing; TimeChanged then returns early and
-            // nothing is listed.
-            _li = ReadDataResult();
-            if (_li != null)
+            // nothing is listed. The editor is loaded in any case, so autosave and close never
+            // write an empty document over the saved transcript.
+            try
             {
-                ShowContent();
+                _li = ReadDataResult();
+                if (_li != null)
+                {
+                    ShowContent();
+                }
+            }
+            finally
+            {
                 ShowContentRight();
             }
         }
@@ -280,16 +287,20 @@ namespace DazzleUI2.Demo
         }
         #endregion
         /// <summary>
-        /// Greys the previous line, scrolls, then marks the current one yellow. Any exception, such
-        /// as an index past the control count, is swallowed, so highlighting can stop silently.
+        /// Greys the previous line, scrolls, then marks the current one yellow. An entry with empty
+        /// text has no control: none is greyed for it, and when it is the current one the
+        /// exception is swallowed and nothing is marked.
         /// </summary>
         private void FlagContent(int lastIndex)
         {
             try
             {
-                var userControl = (this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().ElementAt(lastIndex));
-                userControl.border.Background = Brushes.Gray;
-                var drUC = this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().ElementAt(_curIndex);
+                var userControl = (this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().FirstOrDefault(c => c.index == lastIndex));
+                if (userControl != null)
+                {
+                    userControl.border.Background = Brushes.Gray;
+                }
+                var drUC = this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().First(c => c.index == _curIndex);
                 double offsetY = this.MyScrollViewer.VerticalOffset;
                 Point point1 = new Point(0, offsetY);
                 // Adds the control's offset from the visible top to the current offset, which
@@ -319,7 +330,15 @@ namespace DazzleUI2.Demo
 
         private void saveBtn_Click(object sender, RoutedEventArgs e)
         {
-            save2File();
+            try
+            {
+                save2File();
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show("保存失败：" + ex.Message);
+                return;
+            }
             MessageBox.Show("保存成功");
         }
 
@@ -353,12 +372,12 @@ namespace DazzleUI2.Demo
             string docPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             Microsoft.Win32.SaveFileDialog sfd = new Microsoft.Win32.SaveFileDialog();
             sfd.InitialDirectory = docPath;
-            sfd.Filter = "doc文档|*.doc|docx文档|*.docx";
+            sfd.Filter = "doc文档|*.doc";
             if ((bool)sfd.ShowDialog())
             {
                 using (FileStream fs = File.Create(sfd.FileName))
                 {
-                    // Writes RTF whatever extension is picked in the dialog.
+                    // Writes RTF, which word processors open from a .doc file.
                     TextRange textRange = new TextRange(Editor.Document.ContentStart, Editor.Document.ContentEnd);
                     var DataFormat = DataFormats.Text;
                     DataFormat = DataFormats.Rtf;
@@ -442,7 +461,10 @@ namespace DazzleUI2.Demo
                         //上一句
                         if (_curIndex > 0)
                         {
+                            int lastIndex = _curIndex;
                             _curIndex--;
+                            FlagContent(lastIndex);
+                            this.waveFormatUserControl.play(this._li.ElementAt(_curIndex));
                         }
                     }
                 }
@@ -457,7 +479,10 @@ namespace DazzleUI2.Demo
                         //下一句
                         if (_curIndex < _li.Count - 1)
                         {
+                            int lastIndex = _curIndex;
                             _curIndex++;
+                            FlagContent(lastIndex);
+                            this.waveFormatUserControl.play(this._li.ElementAt(_curIndex));
                         }
                     }
                 }
@@ -606,7 +631,6 @@ namespace DazzleUI2.Demo
             PrintDialog pd = new PrintDialog();
             if (true == pd.ShowDialog().GetValueOrDefault())
             {
-                pd.PrintVisual(Editor as Visual, "printing as visual");
                 pd.PrintDocument(((IDocumentPaginatorSource)Editor.Document).DocumentPaginator, "printing as paginator");
             }
         }

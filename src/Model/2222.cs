@@ -101,11 +101,23 @@ namespace DazzleUI2.Demo.Model
             _status = S2TStatus.LoadingFile;
             Action action = new Action(() =>
             {
-                TransferFormat();
-                //1、发送
-                SendS2t();
-                //2、查询结果
-                GetResult();
+                try
+                {
+                    TransferFormat();
+                    //1、发送
+                    SendS2t();
+                    //2、查询结果
+                    GetResult();
+                }
+                finally
+                {
+                    // Finished or failed, both commands come back on the UI thread.
+                    Application.Current.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.ChooseFileCommand.IsEnabled = true;
+                        this.TranslateCommand.IsEnabled = true;
+                    }));
+                }
             });
             // The three stages run on a thread-pool thread. Each stage finishes for every file
             // before the next one starts.
@@ -250,7 +262,9 @@ namespace DazzleUI2.Demo.Model
             }
             catch (Exception ex)
             {
-                // Any failure while loading lands here, including reading a duration.
+                // Any failure while loading lands here, including reading a duration. Choosing
+                // is enabled again so that another pick can be made.
+                this.ChooseFileCommand.IsEnabled = true;
                 MessageBox.Show(string.Format("Not a supported input file ({0})", ex.Message));
                 try
                 {

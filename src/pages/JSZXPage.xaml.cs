@@ -54,7 +54,7 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private int _seconds;
         /// <summary>
-        /// Tick counter for ShowProgress. It runs from 0 to 8 and also sets the small sideways
+        /// Tick counter for ShowProgress. It runs from 0 to 9 and also sets the small sideways
         /// offset of the progress image.
         /// </summary>
         private int times;
@@ -252,12 +252,24 @@ namespace DazzleUI2.Demo.pages
             // so the status must be set before the call.
             Action myFunction = delegate()
             {
-                _status = S2TStatus.LoadingFile;
-                TransferFormat();
-                SendS2t();
-                _status = S2TStatus.Loaded;
-                _status = S2TStatus.S2Ting;
-                GetResult();
+                try
+                {
+                    _status = S2TStatus.LoadingFile;
+                    TransferFormat();
+                    SendS2t();
+                    _status = S2TStatus.Loaded;
+                    _status = S2TStatus.S2Ting;
+                    GetResult();
+                }
+                catch (Exception ex)
+                {
+                    // A failed step, such as a conversion, ends the run; the message is shown and
+                    // the final callback below still stops the timer and brings the buttons back.
+                    this.Dispatcher.BeginInvoke(DispatcherPriority.SystemIdle, (Action)delegate()
+                    {
+                        MessageBox.Show("出错了。" + ex.Message);
+                    });
+                }
                 // The three-second pause leaves the final S2Ted state on screen before the buttons
                 // come back.
                 Thread.Sleep(3000);
@@ -461,13 +473,13 @@ namespace DazzleUI2.Demo.pages
             });
         }
         /// <summary>
-        /// The counter counts ticks 1 to 8, and on the ninth tick it goes back to 0 and adds one
+        /// The counter counts ticks 1 to 9, and on the tenth tick it goes back to 0 and adds one
         /// second to the elapsed time. The drawing is queued at idle priority behind other UI work.
         /// </summary>
         private void ShowProgress(object sender, EventArgs e)
         {
             times++;
-            if (times >= 9)
+            if (times >= 10)
             {
                 times = 0;
                 _PassedTS = _PassedTS.Add(TimeSpan.FromSeconds(1));
@@ -553,8 +565,8 @@ namespace DazzleUI2.Demo.pages
                     progressTb.Text = String.Format("转写完成  实际转写时间：{0}", _PassedTS.ToString("c"));
                     break;
             }
-            // Shifts the filled image right by 3 pixels per tick: times 0 to 8 gives left margins
-            // from 24 to 48, a small repeating motion.
+            // Shifts the filled image right by 3 pixels per tick: times 0 to 9 gives left margins
+            // from 24 to 51, a small repeating motion.
             progressImg.Margin = new Thickness(24 + times * 3, 0, 0, 0);
         }
 

@@ -1,12 +1,12 @@
 /*
  * Takes up to ten chosen recordings through four stages on a background thread: format conversion,
- * upload to object storage (split into hour-long pieces for the multi-domain model), submission to
- * the recognition service, and result retrieval, after which the uploaded objects are deleted. The
- * field appKeyAli, set by the model radio buttons, selects the branch taken in every stage. The
- * list _li carries each entry's paths, object keys and task ids from one stage to the next. The
- * worker thread writes _status while a 100 ms dispatcher timer on the UI thread reads it to redraw
- * the four-step progress display and elapsed time. Trial limits for unregistered users are checked
- * before a run and enforced again inside the stages by trimming audio to five minutes.
+ * upload to object storage (split into hour-long pieces for the multi-domain and telephone models),
+ * submission to the recognition service, and result retrieval, after which the uploaded objects are
+ * deleted. The field appKeyAli, set by the model radio buttons, selects the branch taken in every
+ * stage. The list _li carries each entry's paths, object keys and task ids from one stage to the
+ * next. The worker thread writes _status while a 100 ms dispatcher timer on the UI thread reads it
+ * to redraw the four-step progress display and elapsed time. Trial limits for unregistered users
+ * are checked before a run and enforced again inside the stages by trimming audio to five minutes.
  */
 using Aliyun.OSS.Samples;
 using DazzleUI2.Demo.log;
@@ -51,13 +51,13 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private TimeSpan _needTS = TimeSpan.Zero;
         /// <summary>
-        /// Elapsed time shown on the page, advanced by one second for every nine timer ticks while
+        /// Elapsed time shown on the page, advanced by one second for every ten timer ticks while
         /// the status is Loaded or S2Ting.
         /// </summary>
         private TimeSpan _PassedTS = TimeSpan.Zero;
         private System.Windows.Threading.DispatcherTimer dispatcherTimer;
         /// <summary>
-        /// Tick counter cycling from 0 to 8; it drives both the elapsed-second count and the
+        /// Tick counter cycling from 0 to 9; it drives both the elapsed-second count and the
         /// sliding offset of progressImg.
         /// </summary>
         int times = 0;
@@ -172,10 +172,10 @@ namespace DazzleUI2.Demo.pages
 
         private void ShowProgress(object sender, EventArgs e)
         {
-            // Every ninth tick resets the counter and, only during the submission and retrieval
+            // Every tenth tick resets the counter and, only during the submission and retrieval
             // stages, adds one second to the elapsed time.
             times++;
-            if (times >= 9)
+            if (times >= 10)
             {
                 times = 0;
                 if (this._status == S2TStatus.Loaded || this._status == S2TStatus.S2Ting)
@@ -276,7 +276,7 @@ namespace DazzleUI2.Demo.pages
             }
 
             msgTb.Text = msg;
-            // With times between 0 and 8 the foreground bar shifts from 24 to 48 px, which gives
+            // With times between 0 and 9 the foreground bar shifts from 24 to 51 px, which gives
             // the sliding animation.
             progressImg.Margin = new Thickness(24 + times * 3, 0, 0, 0);
         }
@@ -376,12 +376,12 @@ namespace DazzleUI2.Demo.pages
         {
             try
             {
-                // Recordings longer than five hours are rejected; returning false stops
-                // forTranslate before any upload.
+                // Recordings longer than five hours are rejected; the catch below reports it and
+                // returns false, which stops forTranslate before any upload.
                 if (voiceFileInfo.Len.CompareTo(TimeSpan.FromHours(5)) > 0)
                 {
                     voiceFileInfo.Status = "超过5小时";
-                    return false;
+                    throw new Exception(voiceFileInfo.Status);
                 }
                 // The telephone model is checked for 8 kHz, 16-bit mono wave and every other model
                 // for 16 kHz; only a failed check calls ResamplerOne, otherwise tempPath keeps the
@@ -423,22 +423,21 @@ namespace DazzleUI2.Demo.pages
         {
             try
             {
-                // An empty Taskid means sendFile submitted nothing for this entry, and returning
-                // false ends the run at this entry.
+                // An empty Taskid means sendFile submitted nothing for this entry; the catch below
+                // reports it and returns false, which ends the run at this entry.
                 if (string.IsNullOrWhiteSpace(voiceFileInfo.Taskid))
                 {
-                    // 没有生成对应的service任务id
-                    return false;
+                    throw new Exception("没有生成对应的service任务id");
                 }
                 List<DataResult> RValue = new List<DataResult>();
-                // The general models use a single task id; the multi-domain model splits Taskid on
-                // ';' and appends each task's results in upload order, so hour segments stay in
-                // sequence.
+                // The general models use a single task id; the multi-domain and telephone models
+                // split Taskid on ';' and append each task's results in upload order, so hour
+                // segments stay in sequence.
                 if ("通用中文识别模型".Equals(appKeyAli) || "通用英文识别模型".Equals(appKeyAli))
                 {
                     RValue.AddRange(PutObjectSample.getResultDorbeMex(voiceFileInfo.Taskid));
                 }
-                else if ("nls-service-multi-domain".Equals(appKeyAli))
+                else if ("nls-service-multi-domain".Equals(appKeyAli) || "nls-service-telephone8khz".Equals(appKeyAli))
                 {
                     string[] taskids = voiceFileInfo.Taskid.Split(';');
                     foreach (var id in taskids)
@@ -510,7 +509,7 @@ namespace DazzleUI2.Demo.pages
                     string taskid = PutObjectSample.sendFileDorbeMex(appKeyAli, signedUrl.AbsoluteUri, (int)voiceFileInfo.Len.TotalSeconds);
                     voiceFileInfo.Taskid = taskid;
                 }
-                else if ("nls-service-multi-domain".Equals(appKeyAli))
+                else if ("nls-service-multi-domain".Equals(appKeyAli) || "nls-service-telephone8khz".Equals(appKeyAli))
                 {
                     // One task is submitted per hour segment and the ids are joined with ';' in
                     // the same order as the keys, which getResult depends on.
@@ -560,7 +559,7 @@ namespace DazzleUI2.Demo.pages
             // plus "temp.mp3", so talk.wav becomes temp\talktemp.mp3; a name without a dot makes
             // Substring throw, which ChangeFile catches and reports.
             vfi.tempPath = string.Format("temp\\{0}temp.mp3", vfi.Name.Substring(0, vfi.Name.LastIndexOf('.')));
-            FFmpegUtil.Convert(vfi.Path, vfi.tempPath, 16000, 16, 1, false);
+            FFmpegUtil.Convert(vfi.Path, vfi.tempPath, rate, 16, 1, false);
             return vfi.tempPath;
         }
         private bool upload(VoiceFileInfo voiceFileInfo)
@@ -597,7 +596,7 @@ namespace DazzleUI2.Demo.pages
                         voiceFileInfo.ossid = PutObjectSample.PutObjectWithHeader(voiceFileInfo.tempPath);
                     }
                 }
-                else if ("nls-service-multi-domain".Equals(appKeyAli))
+                else if ("nls-service-multi-domain".Equals(appKeyAli) || "nls-service-telephone8khz".Equals(appKeyAli))
                 {
                     // Segment count is whole hours plus one for any minute or second remainder:
                     // 2:10:00 gives three segments (0–60, 60–120, 120–130 minutes) while exactly
@@ -625,6 +624,12 @@ namespace DazzleUI2.Demo.pages
                             // 未注册 时间限制
                             ed = TimeSpan.FromMinutes(5);
                             voiceFileInfo.Len = TimeSpan.FromMinutes(5);
+                        }
+                        // A segment that would start at or after its end lies past the length to
+                        // upload, as every hour after the first does once the trial cut applies.
+                        if (bg.CompareTo(ed) >= 0)
+                        {
+                            break;
                         }
                         // Segment names come from the start offset, so the second hour is written
                         // to temp\1-0-0.mp3; each entry reuses these names, and each segment is

@@ -155,6 +155,10 @@ namespace DazzleUI2.Demo.pages
                 Directory.CreateDirectory("temp");
             }
 
+            // The buttons are disabled here, before the worker starts, so a second click cannot
+            // start a second batch over the same list.
+            this.chooseFilesBtn.IsEnabled = false;
+            this.startBtn.IsEnabled = false;
             // The whole batch runs on a thread-pool thread so the page keeps responding. Every
             // control change goes through the Dispatcher.
             new Action(
@@ -162,14 +166,27 @@ namespace DazzleUI2.Demo.pages
             {
                 this.Dispatcher.BeginInvoke(new Action(() =>
                 {
-                    this.chooseFilesBtn.IsEnabled = false;
-                    this.startBtn.IsEnabled = false;
                     this.statusProgressbar.Visibility = Visibility.Visible;
                     this.statusProgressbar.Value = 0;
                     this.msgTextBlock.Text = "0%";
                 }), DispatcherPriority.SystemIdle);
 
-                forSpeech2Text();
+                try
+                {
+                    forSpeech2Text();
+                }
+                catch (Exception ex)
+                {
+                    // A failed conversion or save ends the batch; it is shown and the buttons come
+                    // back.
+                    this.Dispatcher.BeginInvoke(new Action(() =>
+                    {
+                        this.chooseFilesBtn.IsEnabled = true;
+                        this.startBtn.IsEnabled = true;
+                        MessageBox.Show("出错了：" + ex.Message);
+                    }), DispatcherPriority.SystemIdle);
+                    return;
+                }
 
                 //程序退出将会结束线程
                 this.Dispatcher.BeginInvoke(new Action(() =>
@@ -233,7 +250,7 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         void ResamplerOne(VoiceFileInfo vfi)
         {
-            if ((vfi.Path.EndsWith(".wav") || vfi.Path.EndsWith(".WAV")) && util.FFmpegUtil.IsWaveFormat(vfi.tempPath, 16000, 16, 1))
+            if ((vfi.Path.EndsWith(".wav") || vfi.Path.EndsWith(".WAV")) && util.FFmpegUtil.IsWaveFormat(vfi.Path, 16000, 16, 1))
             {
                 vfi.tempPath = vfi.Path;
             }

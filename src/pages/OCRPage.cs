@@ -36,7 +36,7 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private DispatcherTimer dispatcherTimer;
         /// <summary>
-        /// Tick counter that cycles from 0 to 8; ShowProgress resets it on the ninth tick and
+        /// Tick counter that cycles from 0 to 9; ShowProgress resets it on the tenth tick and
         /// DoShowProgress uses it to shift the moving bar.
         /// </summary>
         private int times = 0;
@@ -109,7 +109,7 @@ namespace DazzleUI2.Demo.pages
             msgTb.Text = "...";
             progressGrid.Visibility = Visibility.Visible;
             // A 100 ms interval gives about ten ticks per second, and ShowProgress counts one
-            // second per nine ticks, which is about 0.9 s of wall time.
+            // second per ten ticks.
             dispatcherTimer = new System.Windows.Threading.DispatcherTimer(System.Windows.Threading.DispatcherPriority.Render);
             dispatcherTimer.Tick += new EventHandler(ShowProgress);
             dispatcherTimer.Interval = new TimeSpan(0, 0, 0, 0, 100);
@@ -153,15 +153,15 @@ namespace DazzleUI2.Demo.pages
 
 
         /// <summary>
-        /// On each ninth tick, times is reset and one second is added, but only while _status is
+        /// On each tenth tick, times is reset and one second is added, but only while _status is
         /// Loaded or S2Ting, so the clock stays still in Init, LoadingFile and S2Ted. For example,
-        /// ticks 1 to 8 leave _PassedTS unchanged, and tick 9 resets times to 0 and adds one
+        /// ticks 1 to 9 leave _PassedTS unchanged, and tick 10 resets times to 0 and adds one
         /// second.
         /// </summary>
         void ShowProgress(object sender, EventArgs e)
         {
             times++;
-            if (times >= 9)
+            if (times >= 10)
             {
                 times = 0;
                 if (_status == S2TStatus.Loaded || _status == S2TStatus.S2Ting)
@@ -266,8 +266,8 @@ namespace DazzleUI2.Demo.pages
                     break;
             }
             msgTb.Text = title;
-            // times runs from 0 to 8, so the bar's left edge moves from 24 to 48 and then jumps
-            // back on every ninth tick.
+            // times runs from 0 to 9, so the bar's left edge moves from 24 to 51 and then jumps
+            // back on every tenth tick.
             progressImg.Margin = new Thickness(24 + times * 3, 0, 0, 0);
         }
 

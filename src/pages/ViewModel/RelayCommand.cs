@@ -33,7 +33,7 @@ namespace DazzleUI2.Demo.pages.ViewModel
         /// <param name="execute"></param>
         /// <param name="canExecute"></param>
         public RelayCommand(Action execute, Func<bool> canExecute)
-            : this(s => execute(), s => canExecute())
+            : this(s => execute(), canExecute == null ? null : new Predicate<object>(s => canExecute()))
         {
         }
 
