@@ -41,7 +41,7 @@ namespace DazzleUI2.Demo.Tests
         [Fact]
         public void PrintedTextComesBackThroughHeadersAndParse()
         {
-            Assert.Equal(First, IFlyOcrUtil.parse(OcrGeneralRequest.Headers(Draw(First))).dataStr.Trim());
+            Assert.Equal(First, IFlyOcrUtil.parse(OcrGeneralRequest.Request(Draw(First))).dataStr.Trim());
         }
 
         [Fact]
@@ -55,8 +55,8 @@ namespace DazzleUI2.Demo.Tests
         {
             string first = Draw(First);
             string second = Draw(Second);
-            OperateSaveFile.save2File(first, IFlyOcrUtil.parse(OcrGeneralRequest.Headers(first)).dataStr);
-            OperateSaveFile.append2File(first, IFlyOcrUtil.parse(OcrGeneralRequest.Headers(second)).dataStr);
+            OperateSaveFile.save2File(first, IFlyOcrUtil.parse(OcrGeneralRequest.Request(first)).dataStr);
+            OperateSaveFile.append2File(first, IFlyOcrUtil.parse(OcrGeneralRequest.Request(second)).dataStr);
             string doc = File.ReadAllText(first + "-文稿-识别结果.doc");
             Assert.True(doc.IndexOf(First) >= 0 && doc.IndexOf(First) < doc.IndexOf(Second), doc);
         }
@@ -68,7 +68,7 @@ namespace DazzleUI2.Demo.Tests
             Settings.Default.ocr_api_key = "wrong";
             try
             {
-                string reply = OcrGeneralRequest.Headers(Draw(First));
+                string reply = OcrGeneralRequest.Request(Draw(First));
                 var ex = Assert.Throws<Exception>(() => IFlyOcrUtil.parse(reply));
                 Assert.Contains("X-CheckSum", ex.Message);
             }

@@ -185,9 +185,7 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private void DoShowProgress(int times)
         {
-            string unit = "";
-
-            string title = string.Format("已经识别时间：{0}{1}", _PassedTS.ToString(@"hh\:mm\:ss"), unit);
+            string title = string.Format("已经识别时间：{0}", _PassedTS.ToString(@"hh\:mm\:ss"));
 
             double width = 600d;
 
@@ -199,60 +197,45 @@ namespace DazzleUI2.Demo.pages
                     progressBgImg.Margin = new Thickness(24, 0, 0, 0);
                     progressBgImg.Width = width - 48;
                     progressImg.Width = 0;
-                    BitmapImage num1_init = new BitmapImage(new Uri("/Skin/num/gray1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_init;
-                    BitmapImage num2_init = new BitmapImage(new Uri("/Skin/num/gray2.jpg", UriKind.Relative));
-                    num2Img.Source = num2_init;
-                    BitmapImage num3_init = new BitmapImage(new Uri("/Skin/num/gray3.jpg", UriKind.Relative));
-                    num3Img.Source = num3_init;
-                    BitmapImage num4_init = new BitmapImage(new Uri("/Skin/num/gray4.jpg", UriKind.Relative));
-                    num4Img.Source = num4_init;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/gray1.jpg", UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/gray2.jpg", UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/gray3.jpg", UriKind.Relative));
+                    num4Img.Source = new BitmapImage(new Uri("/Skin/num/gray4.jpg", UriKind.Relative));
                     break;
                 case S2TStatus.ChangeFile:
                     progressBgImg.Margin = new Thickness(width / 3, 0, 0, 0);
                     progressBgImg.Width = width / 3 * 2 - 48;
                     progressImg.Width = width / 3 - 48;
-                    BitmapImage num1_changefile = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_changefile;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
                     break;
                 case S2TStatus.LoadingFile:
                     title = "正在加载文件";
                     progressBgImg.Margin = new Thickness(width / 3, 0, 0, 0);
                     progressBgImg.Width = width / 3 * 2 - 48;
                     progressImg.Width = width / 3 - 48;
-                    BitmapImage num1_loadingfile = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_loadingfile;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
                     break;
                 case S2TStatus.Loaded:
                     progressBgImg.Margin = new Thickness(width / 3, 0, 0, 0);
                     progressBgImg.Width = width / 3 * 2 - 48;
                     progressImg.Width = width / 3 - 48;
-                    BitmapImage num1_loaded = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_loaded;
-                    BitmapImage num2_loaded = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
-                    num2Img.Source = num2_loaded;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
                     break;
                 case S2TStatus.S2Ting:
                     progressBgImg.Width = 0;
                     progressImg.Width = width - 48;
-                    BitmapImage num1_s2ting = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_s2ting;
-                    BitmapImage num2_s2ting = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
-                    num2Img.Source = num2_s2ting;
-                    BitmapImage num3_s2ting = new BitmapImage(new Uri("/Skin/num/blue3.jpg", UriKind.Relative));
-                    num3Img.Source = num3_s2ting;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/blue3.jpg", UriKind.Relative));
                     break;
                 case S2TStatus.S2Ted:
                     progressBgImg.Width = 0;
                     progressImg.Width = width - 48;
-                    BitmapImage num1_s2ted = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
-                    num1Img.Source = num1_s2ted;
-                    BitmapImage num2_s2ted = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
-                    num2Img.Source = num2_s2ted;
-                    BitmapImage num3_s2ted = new BitmapImage(new Uri("/Skin/num/blue3.jpg", UriKind.Relative));
-                    num3Img.Source = num3_s2ted;
-                    BitmapImage num4_s2ted = new BitmapImage(new Uri("/Skin/num/blue4.jpg", UriKind.Relative));
-                    num4Img.Source = num4_s2ted;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/blue3.jpg", UriKind.Relative));
+                    num4Img.Source = new BitmapImage(new Uri("/Skin/num/blue4.jpg", UriKind.Relative));
                     // Stopping here ends the ticks after the first redraw that sees S2Ted; the
                     // null check covers a timer that was already cleared.
                     if (dispatcherTimer != null)
@@ -301,17 +284,17 @@ namespace DazzleUI2.Demo.pages
         private void forTranslateOne(VoiceFileInfo vfi)
         {
             vfi.Status = "识别中...";
-            // If ocrType matches neither value, str stays empty and is still passed to parse.
-            string str = string.Empty;
+            // If ocrType matches neither value, reply stays empty and is still passed to parse.
+            string reply = string.Empty;
             if ("Printedtext".Equals(ocrType))
             {
-                str = OcrGeneralRequest.Headers(vfi.Path);
+                reply = OcrGeneralRequest.Request(vfi.Path);
             }
             else if ("Handwriting".Equals(ocrType))
             {
-                str = OcrHandwritingRequest.Request(vfi.Path);
+                reply = OcrHandwritingRequest.Request(vfi.Path);
             }
-            Data data = IFlyOcrUtil.parse(str);
+            Data data = IFlyOcrUtil.parse(reply);
             if ("One".Equals(saveType))
             {
                 // In One mode the first image's pass calls save2File and every later image appends
@@ -367,17 +350,17 @@ namespace DazzleUI2.Demo.pages
             {
                 // The list is replaced, not extended, each time files are chosen.
                 _li.Clear();
-                foreach (string str in fileInfos)
+                foreach (string path in fileInfos)
                 {
-                    VoiceFileInfo mAVInfo = new VoiceFileInfo();
-                    mAVInfo.Path = str;
-                    mAVInfo.Status = "新添加";
+                    VoiceFileInfo vfi = new VoiceFileInfo();
+                    vfi.Path = path;
+                    vfi.Status = "新添加";
                     // Name is the text after the last backslash; with no backslash, LastIndexOf
                     // gives -1 and the whole path is kept. For example, C:\scans\a.png gives
                     // a.png.
-                    mAVInfo.Name = mAVInfo.Path.Substring(mAVInfo.Path.LastIndexOf("\\") + 1);
-                    mAVInfo.tempPath = mAVInfo.Path;
-                    _li.Add(mAVInfo);
+                    vfi.Name = vfi.Path.Substring(vfi.Path.LastIndexOf("\\") + 1);
+                    vfi.tempPath = vfi.Path;
+                    _li.Add(vfi);
                 }
                 // Resetting to Init with zero elapsed time and drawing once turns the icons gray
                 // again before the strip is hidden for the next run.
@@ -395,7 +378,7 @@ namespace DazzleUI2.Demo.pages
                 {
                     System.Diagnostics.Process.Start("https://www.drarovio.example/notsupport.html");
                 }
-                catch (Exception exx)
+                catch (Exception)
                 {
                 }
                 return;
@@ -416,8 +399,8 @@ namespace DazzleUI2.Demo.pages
             {
                 if (dataGrid.HasItems)
                 {
-                    FileInfo t = new FileInfo(((VoiceFileInfo)dataGrid.Items.GetItemAt(0)).Path);
-                    System.Diagnostics.Process.Start(t.DirectoryName);
+                    FileInfo fi = new FileInfo(((VoiceFileInfo)dataGrid.Items.GetItemAt(0)).Path);
+                    System.Diagnostics.Process.Start(fi.DirectoryName);
                 }
                 else
                 {

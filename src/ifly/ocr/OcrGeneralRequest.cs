@@ -8,7 +8,7 @@ namespace DazzleUI2.Demo.ifly.ocr
         /// Sends the image to the printed-text service (Chinese and English) and returns its JSON
         /// reply; the authentication travels in the request headers.
         /// </summary>
-        public static string Headers(string imagePath)
+        public static string Request(string imagePath)
         {
             return IFlyOcrUtil.post(Settings.Default.ocrGeneralUrl, imagePath);
         }
