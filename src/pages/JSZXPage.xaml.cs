@@ -250,7 +250,7 @@ namespace DazzleUI2.Demo.pages
             // The steps run in a fixed order: every file is converted before any is sent, and
             // polling starts only after all sends. GetResult loops only while _status is S2Ting,
             // so the status must be set before the call.
-            Action myFunction = delegate()
+            Action worker = delegate()
             {
                 try
                 {
@@ -286,7 +286,7 @@ namespace DazzleUI2.Demo.pages
             };
             // Runs the delegate asynchronously on a thread-pool thread, so the UI stays responsive
             // during conversion, upload and polling.
-            myFunction.BeginInvoke(null, null);
+            worker.BeginInvoke(null, null);
         }
 
         /**
@@ -506,55 +506,41 @@ namespace DazzleUI2.Demo.pages
                     progressBgImg.Width = allwidth - 48;
                     progressImg.Width = 0;
 
-                    BitmapImage fileImg1 = new BitmapImage(new Uri("/Skin/num/gray1.jpg", System.UriKind.Relative));
-                    num1Img.Source = fileImg1;
-                    BitmapImage fileImg2 = new BitmapImage(new Uri("/Skin/num/gray2.jpg", System.UriKind.Relative));
-                    num2Img.Source = fileImg2;
-                    BitmapImage fileImg3 = new BitmapImage(new Uri("/Skin/num/gray3.jpg", System.UriKind.Relative));
-                    num3Img.Source = fileImg3;
-                    BitmapImage fileImg4 = new BitmapImage(new Uri("/Skin/num/gray4.jpg", System.UriKind.Relative));
-                    num4Img.Source = fileImg4;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/gray1.jpg", System.UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/gray2.jpg", System.UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/gray3.jpg", System.UriKind.Relative));
+                    num4Img.Source = new BitmapImage(new Uri("/Skin/num/gray4.jpg", System.UriKind.Relative));
                     break;
                 case S2TStatus.LoadingFile:
                     progressBgImg.Margin = new Thickness(allwidth / 3, 0, 0, 0);
                     progressBgImg.Width = allwidth / 3 * 2 - 48;
                     progressImg.Width = allwidth / 3 - 48;
 
-                    BitmapImage lfileImg1 = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
-                    num1Img.Source = lfileImg1;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
                     break;
                 case S2TStatus.Loaded:
                     progressBgImg.Margin = new Thickness(allwidth / 3, 0, 0, 0);
                     progressBgImg.Width = allwidth / 3 * 2 - 48;
                     progressImg.Width = allwidth / 3 - 48;
 
-                    BitmapImage lfileImg11 = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
-                    num1Img.Source = lfileImg11;
-                    BitmapImage lfileImg22 = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
-                    num2Img.Source = lfileImg22;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
                     break;
                 case S2TStatus.S2Ting:
                     progressBgImg.Width = 0;
                     progressImg.Width = allwidth - 48;
 
-                    BitmapImage fileImg33 = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
-                    num1Img.Source = fileImg33;
-                    BitmapImage fileImg44 = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
-                    num2Img.Source = fileImg44;
-                    BitmapImage fileImg55 = new BitmapImage(new Uri("/Skin/num/blue3.jpg", System.UriKind.Relative));
-                    num3Img.Source = fileImg55;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/blue3.jpg", System.UriKind.Relative));
                     break;
                 case S2TStatus.S2Ted:
                     progressBgImg.Width = 0;
                     progressImg.Width = allwidth - 48;
-                    BitmapImage fileImg333 = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
-                    num1Img.Source = fileImg333;
-                    BitmapImage fileImg444 = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
-                    num2Img.Source = fileImg444;
-                    BitmapImage fileImg555 = new BitmapImage(new Uri("/Skin/num/blue3.jpg", System.UriKind.Relative));
-                    num3Img.Source = fileImg555;
-                    BitmapImage fileImg666 = new BitmapImage(new Uri("/Skin/num/blue4.jpg", System.UriKind.Relative));
-                    num4Img.Source = fileImg666;
+                    num1Img.Source = new BitmapImage(new Uri("/Skin/num/blue1.jpg", System.UriKind.Relative));
+                    num2Img.Source = new BitmapImage(new Uri("/Skin/num/blue2.jpg", System.UriKind.Relative));
+                    num3Img.Source = new BitmapImage(new Uri("/Skin/num/blue3.jpg", System.UriKind.Relative));
+                    num4Img.Source = new BitmapImage(new Uri("/Skin/num/blue4.jpg", System.UriKind.Relative));
                     // Reaching S2Ted stops the timer, so the elapsed time stops growing and the
                     // text below replaces the estimate with the actual time.
                     if (this.dispatcherTimer != null)
@@ -607,8 +593,8 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private void resultBtn_Click(object sender, RoutedEventArgs e)
         {
-            HistoryWindow temp = new HistoryWindow();
-            temp.ShowDialog();
+            HistoryWindow historyWindow = new HistoryWindow();
+            historyWindow.ShowDialog();
         }
 
         /// <summary>
@@ -622,8 +608,8 @@ namespace DazzleUI2.Demo.pages
                 if (this.dataGrid.HasItems)
                 {
                     Demo.util.VoiceFileInfo vfi = (Demo.util.VoiceFileInfo)this.dataGrid.Items.GetItemAt(0);
-                    System.IO.FileInfo filer = new System.IO.FileInfo(vfi.Path);
-                    System.Diagnostics.Process.Start(filer.DirectoryName);
+                    System.IO.FileInfo fi = new System.IO.FileInfo(vfi.Path);
+                    System.Diagnostics.Process.Start(fi.DirectoryName);
                 }
                 else
                 {
@@ -699,8 +685,8 @@ namespace DazzleUI2.Demo.pages
                     this.dataGrid.SelectedIndex = 0;
                     vfi = (Demo.util.VoiceFileInfo)this.dataGrid.SelectedItem;
                 }
-                EditWindow temp = new EditWindow(vfi);
-                temp.ShowDialog();
+                EditWindow editWindow = new EditWindow(vfi);
+                editWindow.ShowDialog();
             }
             catch (Exception ex)
             {
@@ -736,8 +722,8 @@ namespace DazzleUI2.Demo.pages
         /// </summary>
         private void Hyperlink_Click(object sender, RoutedEventArgs e)
         {
-            DazzleUI2.Demo.window.RechargeWindow temp = new window.RechargeWindow();
-            temp.ShowDialog();
+            window.RechargeWindow rechargeWindow = new window.RechargeWindow();
+            rechargeWindow.ShowDialog();
         }
         /// <summary>
         /// Opens the account query page in the browser with the registration code appended as the
