@@ -37,7 +37,7 @@ namespace DazzleUI2.Demo.pages
         CharSet = CharSet.Ansi,
         SetLastError = true,
         CallingConvention = CallingConvention.StdCall)]
-        static extern IntPtr text_to_speech(string login_params, string session_begin_params, string filePath);
+        static extern IntPtr speech_to_text(string login_params, string session_begin_params, string filePath);
 
         [DllImport("Win32Project2.dll",
             EntryPoint = "test1",
@@ -109,14 +109,14 @@ namespace DazzleUI2.Demo.pages
                     this.dataGrid.ItemsSource = this._li;
                 }
             }
-            catch (Exception eee)
+            catch (Exception ex)
             {
-                MessageBox.Show(string.Format("Not a supported input file ({0})", eee.Message));
+                MessageBox.Show(string.Format("Not a supported input file ({0})", ex.Message));
                 try
                 {
                     System.Diagnostics.Process.Start("https://www.speech-vendor.example/notsupport.html");
                 }
-                catch (Exception ee)
+                catch (Exception)
                 { }
             }
         }
@@ -315,29 +315,28 @@ namespace DazzleUI2.Demo.pages
         /// Returns null when the start lies after the end or when any step throws. The error is
         /// shown on the UI thread.
         /// </summary>
-        DataResult doSpeech2TextPart(VoiceFileInfo vfi, TimeSpan timeSpan1, TimeSpan timeSpan2)
+        DataResult doSpeech2TextPart(VoiceFileInfo vfi, TimeSpan start, TimeSpan end)
         {
             try
             {
-                if (timeSpan1.CompareTo(timeSpan2) > 0)
+                if (start.CompareTo(end) > 0)
                 {
                     return null;
                 }
-                this.showProgress(vfi, timeSpan1);
+                this.showProgress(vfi, start);
                 DataResult dr = new DataResult();
-                dr.Bg = (int)(timeSpan1.TotalMilliseconds);
-                dr.Ed = (int)(timeSpan2.TotalMilliseconds);
+                dr.Bg = (int)(start.TotalMilliseconds);
+                dr.Ed = (int)(end.TotalMilliseconds);
                 // The piece file is named only by its start time. Each file and each run writes
                 // over the same names.
-                string SegFileName = string.Format("temp\\{0}-{1}-{2}.wav", timeSpan1.Hours, timeSpan1.Minutes, timeSpan1.Seconds);
+                string segFileName = string.Format("temp\\{0}-{1}-{2}.wav", start.Hours, start.Minutes, start.Seconds);
 
-                DazzleUI2.Demo.util.FFmpegUtil.GetSegment(vfi.tempPath, SegFileName, timeSpan1, timeSpan2, false);
+                DazzleUI2.Demo.util.FFmpegUtil.GetSegment(vfi.tempPath, segFileName, start, end, false);
 
-                string one_best = Marshal.PtrToStringAnsi(text_to_speech(this.login_params, this.session_begin_params, SegFileName));
-                dr.Onebest = one_best;
+                dr.Onebest = Marshal.PtrToStringAnsi(speech_to_text(this.login_params, this.session_begin_params, segFileName));
 
                 showSpeech2TextPart(dr, vfi);
-                this.showProgress(vfi, timeSpan2);
+                this.showProgress(vfi, end);
                 return dr;
             }
             catch (Exception ex)
@@ -350,12 +349,12 @@ namespace DazzleUI2.Demo.pages
             return null;
         }
 
-        private void showProgress(VoiceFileInfo vfi, TimeSpan timeSpan2)
+        private void showProgress(VoiceFileInfo vfi, TimeSpan reached)
         {
             this.Dispatcher.BeginInvoke(new Action(() => {
                 // Percent of the file covered so far. For example, reaching 10 s of a 12.4 s file
                 // gives 80.
-                int progress = (int)(((double)timeSpan2.TotalSeconds) / vfi.Len.TotalSeconds * 100);
+                int progress = (int)(reached.TotalSeconds / vfi.Len.TotalSeconds * 100);
                 this.statusProgressbar.Value = progress;
                 this.msgTextBlock.Text = progress.ToString() + "%";
             }), DispatcherPriority.SystemIdle);
@@ -402,7 +401,7 @@ namespace DazzleUI2.Demo.pages
                 }
                 Process.Start(vfi.Path);
             }
-            catch (Exception ee)
+            catch (Exception)
             {
             }
         }
@@ -427,9 +426,9 @@ namespace DazzleUI2.Demo.pages
                     MessageBox.Show("不存在该语音文件对应的转写结果");
                 }
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                Console.WriteLine(ee.Message);
+                Console.WriteLine(ex.Message);
             }
         }
 
@@ -448,9 +447,9 @@ namespace DazzleUI2.Demo.pages
                     MessageBox.Show("没有转写文件");
                 }
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                Console.WriteLine(ee.Message);
+                Console.WriteLine(ex.Message);
             }
         }
 
@@ -505,9 +504,9 @@ namespace DazzleUI2.Demo.pages
                 EditWindow edw = new EditWindow(vfi);
                 edw.ShowDialog();
             }
-            catch (Exception ee)
+            catch (Exception ex)
             {
-                Console.WriteLine(ee.Message);
+                Console.WriteLine(ex.Message);
             }
         }
 
