@@ -357,10 +357,10 @@ namespace DazzleUI2.Demo.pages
                 {
                     return;
                 }
-                string[] taskids = voiceFileInfo.ossid.Split(';');
-                foreach (var id in taskids)
+                string[] keys = voiceFileInfo.ossid.Split(';');
+                foreach (var key in keys)
                 {
-                    DeleteObjectsSample.DeleteObject(id);
+                    DeleteObjectsSample.DeleteObject(key);
                 }
 
             }
@@ -429,20 +429,20 @@ namespace DazzleUI2.Demo.pages
                 {
                     throw new Exception("没有生成对应的service任务id");
                 }
-                List<DataResult> RValue = new List<DataResult>();
+                List<DataResult> results = new List<DataResult>();
                 // The general models use a single task id; the multi-domain and telephone models
                 // split Taskid on ';' and append each task's results in upload order, so hour
                 // segments stay in sequence.
                 if ("通用中文识别模型".Equals(appKeyAli) || "通用英文识别模型".Equals(appKeyAli))
                 {
-                    RValue.AddRange(PutObjectSample.getResultDorbeMex(voiceFileInfo.Taskid));
+                    results.AddRange(PutObjectSample.getResultDorbeMex(voiceFileInfo.Taskid));
                 }
                 else if ("nls-service-multi-domain".Equals(appKeyAli) || "nls-service-telephone8khz".Equals(appKeyAli))
                 {
                     string[] taskids = voiceFileInfo.Taskid.Split(';');
                     foreach (var id in taskids)
                     {
-                        RValue.AddRange(PutObjectSample.getResult(id));
+                        results.AddRange(PutObjectSample.getResult(id));
                     }
                 }
 
@@ -455,11 +455,11 @@ namespace DazzleUI2.Demo.pages
                     endStr.Bg = (int)voiceFileInfo.Len.TotalMilliseconds;
                     endStr.Ed = (int)voiceFileInfo.Len.TotalMilliseconds;
                     endStr.Onebest = "-----------未注册版为您试转前5分钟---------";
-                    RValue.Add(endStr);
+                    results.Add(endStr);
                 }
                 // Results are saved against the recording's path; openDocBtn_Click later looks for
                 // a document named after that same path.
-                UIShell.WpfShellPlugin.OperateSaveFile.saveResult(voiceFileInfo.Path, RValue, "LFASR_STANDARD_RECORDED_AUDIO");
+                UIShell.WpfShellPlugin.OperateSaveFile.saveResult(voiceFileInfo.Path, results, "LFASR_STANDARD_RECORDED_AUDIO");
                 voiceFileInfo.Status = "转写完成";
                 voiceFileInfo.type = "录音转写2";
                 // Date and time text follows the current culture settings.
@@ -513,15 +513,15 @@ namespace DazzleUI2.Demo.pages
                 {
                     // One task is submitted per hour segment and the ids are joined with ';' in
                     // the same order as the keys, which getResult depends on.
-                    string[] taskids = voiceFileInfo.ossid.Split(';');
-                    List<string> strings = new List<string>();
-                    foreach (var id in taskids)
+                    string[] keys = voiceFileInfo.ossid.Split(';');
+                    List<string> taskids = new List<string>();
+                    foreach (var key in keys)
                     {
-                        var signedUrl = PutObjectSample.PresignedUri(id);
+                        var signedUrl = PutObjectSample.PresignedUri(key);
                         string taskid = PutObjectSample.sendFile(appKeyAli, signedUrl.AbsoluteUri);
-                        strings.Add(taskid);
+                        taskids.Add(taskid);
                     }
-                    voiceFileInfo.Taskid = string.Join(";", strings.ToArray());
+                    voiceFileInfo.Taskid = string.Join(";", taskids.ToArray());
                 }
                 voiceFileInfo.Status = "转写中";
                 string jsonString = JsonConvert.SerializeObject(voiceFileInfo);
@@ -607,7 +607,7 @@ namespace DazzleUI2.Demo.pages
                     {
                         hour = hour + 1;
                     }
-                    List<string> strings = new List<string>();
+                    List<string> keys = new List<string>();
                     for (int i = 1; i < hour + 1; i++)
                     {
                         TimeSpan bg = TimeSpan.FromMinutes(60 * (i - 1));
@@ -637,12 +637,12 @@ namespace DazzleUI2.Demo.pages
                         string tempSegFilePath = string.Format("temp\\{0}-{1}-{2}.mp3", bg.Hours, bg.Minutes, bg.Seconds);
                         FFmpegUtil.GetSegment(voiceFileInfo.tempPath, tempSegFilePath, bg, ed, true);
 
-                        strings.Add(PutObjectSample.PutObjectWithHeader(tempSegFilePath));
+                        keys.Add(PutObjectSample.PutObjectWithHeader(tempSegFilePath));
                     }
 
                     // Keys are joined with ';' in segment order; sendFile and deleteOss split on
                     // the same separator.
-                    voiceFileInfo.ossid = string.Join(";", strings.ToArray());
+                    voiceFileInfo.ossid = string.Join(";", keys.ToArray());
                 }
 
                 voiceFileInfo.Status = "加载完成";
@@ -773,15 +773,15 @@ namespace DazzleUI2.Demo.pages
             {
                 // With nothing selected the first row is selected and used; on an empty grid the
                 // entry stays null and the resulting exception is only written to the console.
-                VoiceFileInfo go = (VoiceFileInfo)(dataGrid.SelectedItem);
-                if (go == null)
+                VoiceFileInfo vfi = (VoiceFileInfo)(dataGrid.SelectedItem);
+                if (vfi == null)
                 {
                     dataGrid.SelectedIndex = 0;
-                    go = (VoiceFileInfo)(dataGrid.SelectedItem);
+                    vfi = (VoiceFileInfo)(dataGrid.SelectedItem);
                 }
 
                 // Process.Start with a file path opens it in the program associated with its type.
-                Process.Start(go.Path);
+                Process.Start(vfi.Path);
             }
             catch (Exception exception)
             {
@@ -793,17 +793,17 @@ namespace DazzleUI2.Demo.pages
         {
             try
             {
-                VoiceFileInfo go = (VoiceFileInfo)(dataGrid.SelectedItem);
-                if (go == null)
+                VoiceFileInfo vfi = (VoiceFileInfo)(dataGrid.SelectedItem);
+                if (vfi == null)
                 {
                     dataGrid.SelectedIndex = 0;
-                    go = (VoiceFileInfo)(dataGrid.SelectedItem);
+                    vfi = (VoiceFileInfo)(dataGrid.SelectedItem);
                 }
 
 
                 // The transcript is looked up beside the recording by appending "-文稿-转写结果.doc" to
                 // its full path.
-                var fileName = go.Path + "-文稿-转写结果.doc";
+                var fileName = vfi.Path + "-文稿-转写结果.doc";
                 if (File.Exists(fileName))
                 {
                     Process.Start(fileName);
