@@ -41,7 +41,7 @@ namespace DazzleUI2.Demo
             this.Title = vfi.Path;
             this.saveDataTimer.Tick += timeCycle;
             // Autosaves every 15 seconds for as long as the window is open.
-            this.saveDataTimer.Interval = new TimeSpan(0, 0, 0, 15); ;
+            this.saveDataTimer.Interval = new TimeSpan(0, 0, 0, 15);
             this.saveDataTimer.Start();
         }
         private void timeCycle(Object sender, EventArgs e)
@@ -145,9 +145,9 @@ namespace DazzleUI2.Demo
             string l = sr.ReadLine();
             while (l != null)
             {
-                // Arguments are evaluated left to right, so v1 is the time line and v2 the text. A
-                // block with fewer than four lines passes null, and SerializerDR throws;
-                // Window_Loaded then shows the message.
+                // Arguments are evaluated left to right, so the reads give timeLine, text and
+                // separator in turn. A block with fewer than four lines passes null, and
+                // SerializerDR throws; Window_Loaded then shows the message.
                 DataResult dr = SerializerDR(l, sr.ReadLine(), sr.ReadLine(), sr.ReadLine());
                 li.Add(dr);
                 l = sr.ReadLine();
@@ -159,11 +159,11 @@ namespace DazzleUI2.Demo
         /// becomes 500 + (0*3600 + 1*60 + 2)*1000 = 62500. A bare number is taken as milliseconds.
         /// A time with ':' but no ',' leaves the field at its default. int holds about 596 hours.
         /// </summary>
-        private DataResult SerializerDR(string index, string v1, string v2, string v3)
+        private DataResult SerializerDR(string index, string timeLine, string text, string separator)
         {
             DataResult dr = new DataResult();
-            int h1 = v1.IndexOf("-->");
-            String bg = v1.Substring(0, h1).Trim();
+            int arrow = timeLine.IndexOf("-->");
+            String bg = timeLine.Substring(0, arrow).Trim();
             if (bg.IndexOf(":") > -1)
             {
                 String[] bgs = bg.Split(',');
@@ -180,8 +180,8 @@ namespace DazzleUI2.Demo
                 dr.Bg = int.Parse(bg);
             }
 
-            // h1 + 3 skips the three characters of "-->".
-            String ed = v1.Substring(h1 + 3).Trim();
+            // arrow + 3 skips the three characters of "-->".
+            String ed = timeLine.Substring(arrow + 3).Trim();
             if (ed.IndexOf(":") > -1)
             {
                 String[] eds = ed.Split(',');
@@ -198,7 +198,7 @@ namespace DazzleUI2.Demo
                 dr.Ed = int.Parse(ed);
             }
             // The index line and the blank separator are not kept.
-            dr.Onebest = v2;
+            dr.Onebest = text;
             return dr;
         }
 
@@ -210,18 +210,17 @@ namespace DazzleUI2.Demo
             {
                 if (_li.ElementAt(i) != null && !string.IsNullOrEmpty(_li.ElementAt(i).Onebest))
                 {
-                    TextBlock ssss = new TextBlock();
-                    ssss.Height = 5;
-                    OldTxtStackPanel.Children.Add(ssss);
+                    TextBlock topSpacer = new TextBlock();
+                    topSpacer.Height = 5;
+                    OldTxtStackPanel.Children.Add(topSpacer);
                     DataResultUserControl drUC = new DataResultUserControl(this, OldTxtStackPanel, _li.ElementAt(i), i);
                     OldTxtStackPanel.Children.Add(drUC);
-                    TextBlock eeee = new TextBlock();
-                    eeee.Height = 5;
-                    OldTxtStackPanel.Children.Add(eeee);
+                    TextBlock bottomSpacer = new TextBlock();
+                    bottomSpacer.Height = 5;
+                    OldTxtStackPanel.Children.Add(bottomSpacer);
                 }
             }
         }
-        #region
         private void InitWaveFormat()
         {
             waveFormatUserControl.InitWaveFormat(vfi);
@@ -285,7 +284,6 @@ namespace DazzleUI2.Demo
             }
 
         }
-        #endregion
         /// <summary>
         /// Greys the previous line, scrolls, then marks the current one yellow. An entry with empty
         /// text has no control: none is greyed for it, and when it is the current one the
@@ -295,7 +293,7 @@ namespace DazzleUI2.Demo
         {
             try
             {
-                var userControl = (this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().FirstOrDefault(c => c.index == lastIndex));
+                var userControl = this.OldTxtStackPanel.Children.OfType<DataResultUserControl>().FirstOrDefault(c => c.index == lastIndex);
                 if (userControl != null)
                 {
                     userControl.border.Background = Brushes.Gray;
@@ -379,9 +377,7 @@ namespace DazzleUI2.Demo
                 {
                     // Writes RTF, which word processors open from a .doc file.
                     TextRange textRange = new TextRange(Editor.Document.ContentStart, Editor.Document.ContentEnd);
-                    var DataFormat = DataFormats.Text;
-                    DataFormat = DataFormats.Rtf;
-                    textRange.Save(fs, DataFormat);
+                    textRange.Save(fs, DataFormats.Rtf);
                 }
                 MessageBox.Show("保存成功");
             }
@@ -408,10 +404,10 @@ namespace DazzleUI2.Demo
             // IndexOf is case-sensitive, and an empty search marks every line.
             foreach (var item in this.OldTxtStackPanel.Children.OfType<DataResultUserControl>())
             {
-                ((Border)item.textBlock.Parent).Background = (Brush)Brushes.Gray;
+                ((Border)item.textBlock.Parent).Background = Brushes.Gray;
                 if (item.textBlock.Text.IndexOf(txt) > -1)
                 {
-                    ((Border)item.textBlock.Parent).Background = (Brush)Brushes.YellowGreen;
+                    ((Border)item.textBlock.Parent).Background = Brushes.YellowGreen;
                 }
             }
         }
@@ -422,7 +418,6 @@ namespace DazzleUI2.Demo
 
         private void Window_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            #region
             try
             {
                 // With Alt held, e.Key reports Key.System, so each shortcut reads the keyboard
@@ -436,9 +431,7 @@ namespace DazzleUI2.Demo
                         this.waveFormatUserControl.playOrPause();
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.Down))
@@ -450,9 +443,6 @@ namespace DazzleUI2.Demo
                         }
                     }
                 }
-                #endregion
-
-                #region
 
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
@@ -468,9 +458,6 @@ namespace DazzleUI2.Demo
                         }
                     }
                 }
-                #endregion
-
-                #region
 
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
@@ -486,9 +473,7 @@ namespace DazzleUI2.Demo
                         }
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.Add))
@@ -497,9 +482,7 @@ namespace DazzleUI2.Demo
                         this.waveFormatUserControl.fast();
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.Subtract))
@@ -508,9 +491,7 @@ namespace DazzleUI2.Demo
                         this.waveFormatUserControl.fastback();
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.V))
@@ -522,9 +503,7 @@ namespace DazzleUI2.Demo
                         }
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.T))
@@ -537,9 +516,7 @@ namespace DazzleUI2.Demo
                         this.Editor.CaretPosition.InsertTextInRun(timeStr);
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.A))
@@ -548,9 +525,7 @@ namespace DazzleUI2.Demo
                         this.Editor.CaretPosition.InsertTextInRun($"A：");
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.B))
@@ -559,9 +534,7 @@ namespace DazzleUI2.Demo
                         this.Editor.CaretPosition.InsertTextInRun($"B：");
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.S))
@@ -570,9 +543,7 @@ namespace DazzleUI2.Demo
                         this.saveBtn_Click(null, null);
                     }
                 }
-                #endregion
 
-                #region
                 if (e.KeyboardDevice.IsKeyDown(Key.LeftAlt) || e.KeyboardDevice.IsKeyDown(Key.RightAlt))
                 {
                     if (e.KeyboardDevice.IsKeyDown(Key.E))
@@ -580,7 +551,6 @@ namespace DazzleUI2.Demo
                         this.exportBtn_Click(null, null);
                     }
                 }
-                #endregion
             }
             catch (Exception)
             {
