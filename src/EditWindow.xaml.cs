@@ -596,7 +596,7 @@ namespace DazzleUI2.Demo
             save2File();
         }
 
-        private void bntPrint_Click(object sender, RoutedEventArgs e)
+        private void btnPrint_Click(object sender, RoutedEventArgs e)
         {
             PrintDialog pd = new PrintDialog();
             if (true == pd.ShowDialog().GetValueOrDefault())

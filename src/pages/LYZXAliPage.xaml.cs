@@ -66,12 +66,12 @@ namespace DazzleUI2.Demo.pages
             InitializeComponent();
         }
 
-        private void enBtn_Checked(object sender, RoutedEventArgs e)
+        private void generalZhBtn_Checked(object sender, RoutedEventArgs e)
         {
             appKeyAli = "通用中文识别模型";
         }
 
-        private void shurufa16khzBtn_Checked(object sender, RoutedEventArgs e)
+        private void generalEnBtn_Checked(object sender, RoutedEventArgs e)
         {
             appKeyAli = "通用英文识别模型";
         }
